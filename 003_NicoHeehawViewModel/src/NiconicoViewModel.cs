@@ -3,12 +3,10 @@ using System.ComponentModel;
 using System.Windows;
 using System.Security.Policy;
 using NicoHeehaw.Framework;
-using NicoHeehaw.Forms;
 using NicoHeehaw.Framework.Manager;
 using NicoHeehaw.Framework.Manager.Setting;
 using NicoHeehaw.ViewModel;
 using NicoHeehaw.ViewModel.IView;
-using NicoHeehaw.Framework.Draw;
 
 namespace NicoHeehaw.ViewModel
 {

@@ -23,13 +23,13 @@ namespace NicoHeehaw.Framework.Manager {
 		
 		private static readonly object _lockObj = new object();
 		private static List<Item> _resItems = new List<Item>();
-		private static Utility.TimerExeonce _timer;
+		private static NicoHeehaw.Framework.Utility.TimerExeonce _timer;
 		#endregion
 
 		public static void Start()
 		{
 			// Purges every hour.
-			_timer = new Utility.TimerExeonce(Tick, 60.分());
+			_timer = new NicoHeehaw.Framework.Utility.TimerExeonce(Tick, 60.分());
 		}
 
 		public static void Quit()

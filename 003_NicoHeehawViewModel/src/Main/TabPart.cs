@@ -6,9 +6,7 @@ using System.Windows.Media;
 using System.Threading;
 using Bbs;
 using NicoHeehaw.Framework;
-using NicoHeehaw.Framework.Contents;
 using NicoHeehaw.Framework.Manager;
-using NicoHeehaw.Forms;
 using System.Runtime.Serialization;
 using System.Windows.Input;
 
