@@ -115,7 +115,7 @@ namespace NicoHeehaw.View.Niconico
 		private void DockStart( IntPtr newWHND )
 		{
 			RECT rect = new RECT();
-			GetWindowRect( newWHND, ref rect );
+			GetWindowRect( newWHND, out rect );
 
 			// The offset and last rect are refreshed even when re-docking to the same window, so
 			// dragging the view within its target keeps the new offset.
@@ -172,14 +172,14 @@ namespace NicoHeehaw.View.Niconico
 
 			// Skips the tick while the mouse module has a capture, so a drag in progress is not
 			// overwritten by the follow logic.
-			if( View.MouseModule.CaptureType != Main.MouseModule.CAPTURE_TYPE.NONE ) return;
+			if( View.MouseModule.CaptureType != MouseModule.CaptureTypeEnum.None ) return;
 
 			View.DispatchASync( DockTickInvoke );
 		}
 		private void DockTickInvoke()
 		{
 			RECT rect = new RECT();
-			bool b = GetWindowRect( dockWHND, ref rect );
+			bool b = GetWindowRect( dockWHND, out rect );
 			// A failed GetWindowRect is taken to mean the target is gone, so the view undocks.
 			if( b == false )
 			{

@@ -161,6 +161,7 @@ namespace NicoHeehaw.ViewModel.Main
                     // Set again so the rows updated in place are shown with their final Tag and
                     // Ikioi.
                     this.Title = "2ch";
+                    this.ItemSource = null;
                     this.ItemSource = items;
                 }
                 catch (Exception) {

@@ -1,0 +1,9 @@
+namespace NicoHeehaw.View.Live.SubModule
+{
+	/// <summary>
+	/// スレ移動の基底
+	/// </summary>
+	class LiveThreadChange
+	{
+	}
+}
