@@ -55,6 +55,8 @@ namespace NicoHeehaw.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "dat"));
 			File.WriteAllText(Path.Combine(dir, "SETTING.TXT"), "BBS_TITLE=" + board + "\n", Sjis);
 			File.WriteAllLines(DatFile(board, key), bodies.Select((body, i) => "名無し<>sage<>2026/12/14 ID:test<>" + body + "<>" + (i == 0 ? title : "")), Sjis);
+			// Older than any read, so a post appended later always changes the file's Last-Modified second.
+			File.SetLastWriteTimeUtc(DatFile(board, key), DateTime.UtcNow.AddMinutes(-1));
 			return Root + "/test/read.cgi/" + board + "/" + key + "/";
 		}
 
