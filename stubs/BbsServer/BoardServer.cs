@@ -70,7 +70,8 @@ namespace BbsServer
 			}
 			catch (Exception)
 			{
-				res.StatusCode = 500;
+				res.Abort();
+				return;
 			}
 			res.Close();
 		}
