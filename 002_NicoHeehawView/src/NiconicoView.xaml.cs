@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using Bbs;
 using NicoHeehaw.Framework;
@@ -155,8 +156,16 @@ namespace NicoHeehaw.View
 			}
 		}
 
+		/// <summary>
+		/// 表示方法は4つのうち1つ: 選んだ項目だけを立てて、ほかの3つを下ろす
+		/// </summary>
 		private void ResView_Click(object sender, RoutedEventArgs e)
 		{
+			var header = (string)((MenuItem)sender).Header;
+			DataContext.IsViewFlow = header == "流れる";
+			DataContext.IsViewOneList = header == "一行";
+			DataContext.IsViewList = header == "リスト";
+			DataContext.IsViewNone = header == "非表示";
 			NicoLiveModule.UpdateResView();
 		}
 
