@@ -354,7 +354,7 @@ namespace NicoHeehaw.Framework
 					anims[idx].Completed += (_, __)=> element.BeginAnimation(dpnds[nextIdx], anims[nextIdx]);
 			}
 			// Throws if objs holds no AnimationTimeline, since anims[0] does not exist.
-			element.BeginAnimation(dp, anims[0]);
+			element.BeginAnimation(dpnds[0], anims[0]);
 		}
 		#endregion
 
@@ -409,12 +409,27 @@ namespace NicoHeehaw.Framework
 		
 		public static object DeepClone(this object target, Type t)
 		{
+			// An array is copied and each class-typed element cloned as the element type.
+			if (t.IsArray) {
+				var src = (Array)target;
+				var arr = (Array)src.Clone();
+				var et = t.GetElementType();
+				if (!et.IsValueType && et != typeof(string))
+					for (int i = 0; i < arr.Length; i++)
+						arr.SetValue(src.GetValue(i) == null ? null : src.GetValue(i).DeepClone(et), i);
+				return arr;
+			}
 			// Needs a public parameterless constructor on the type and on every nested class-typed
 			// field, or Activator throws.
 			var obj = Activator.CreateInstance(t);
-			var fieldInfos = t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			// Private fields of base classes are declared there, so each type of the chain is read.
+			var fieldInfos = new List<System.Reflection.FieldInfo>();
+			for (var bt = t; bt != null; bt = bt.BaseType)
+				fieldInfos.AddRange(bt.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly));
 			foreach (var fieldInfo in fieldInfos) {
 				var ft = fieldInfo.FieldType;
+				// Event handlers stay with the original, so the clone tells none of its listeners.
+				if (typeof(Delegate).IsAssignableFrom(ft)) continue;
 				if (ft.IsValueType || ft == typeof(string)) {
 					var val = fieldInfo.GetValue(target);
 					fieldInfo.SetValue(obj, val);

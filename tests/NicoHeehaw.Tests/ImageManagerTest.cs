@@ -25,5 +25,13 @@ namespace NicoHeehaw.Tests
 			Assert.Equal(path, ImageManager.Get(url));
 			Assert.Null(ImageManager.Get(boards.Root + "/missing.png"));
 		}
+
+		[Fact]
+		public void QueryIsNotPartOfTheExtension()
+		{
+			File.WriteAllBytes(Path.Combine(boards.Dir, "boards", "q.png"), new byte[] { 1 });
+
+			Assert.EndsWith(".png", ImageManager.Get(boards.Root + "/q.png?size=large"));
+		}
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using NicoHeehaw.Framework;
 using NicoHeehaw.Framework.Manager;
 using NicoHeehaw.ViewModel;
 using NicoHeehaw.ViewModel.IView;
@@ -72,6 +74,22 @@ namespace NicoHeehaw.Tests
 
 			Assert.Equal("番組ch BS実況 ニュース実況", vm.Tmp.Main.ChFilter);
 			Assert.False(vm.Main_FilterDefCommand.CanExecute(null));
+		}
+
+		public class Counted { public int Count { get; set; } }
+		public class Named : Counted { public List<string> Names = new List<string>(); }
+
+		[Fact]
+		public void DeepCloneCopiesBaseFieldsAndLists()
+		{
+			var a = new Named { Count = 2 };
+			a.Names.Add("x");
+
+			var b = a.DeepClone();
+
+			Assert.Equal(2, b.Count);
+			Assert.Equal(new[] { "x" }, b.Names);
+			Assert.NotSame(a.Names, b.Names);
 		}
 	}
 }

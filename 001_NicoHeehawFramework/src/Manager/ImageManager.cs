@@ -44,12 +44,12 @@ namespace NicoHeehaw.Framework.Manager
         }
 
         /// <summary>
-        /// The file name is the MD5 of the URL, and the extension is kept when the URL has one, so
-        /// the same URL always maps to the same file.
+        /// The file name is the MD5 of the URL, and the extension of the URL's path, without its
+        /// query, is kept when it has one, so the same URL always maps to the same file.
         /// </summary>
         private static string createLocalPath(string url)
         {
-            string ext = Path.GetExtension(url);
+            string ext = Path.GetExtension(new Uri(url).AbsolutePath);
             string fileName = url.MD5();
             string path = getImageFolder();
 

@@ -35,15 +35,24 @@ namespace NicoHeehaw.Framework.Manager
             }
         }
         /// <summary>
-        /// Registering the same module again replaces its URL list rather than adding to it.
+        /// Registering the same module again replaces its URL list rather than adding to it. A URL
+        /// that cannot be followed puts the module's old list back before the exception goes on.
         /// </summary>
         public static void Add(ILiveModule liveModule, List<string> urls)
         {
             lock (lockObj)
             {
+                List<string> oldUrls;
+                bool had = _modules.TryGetValue(liveModule, out oldUrls);
                 if (_modules.ContainsKey(liveModule)) { _modules[liveModule] = urls; }
                 else { _modules.Add(liveModule, urls); }
-                UpdateThreads();
+                try { UpdateThreads(); }
+                catch
+                {
+                    if (had) { _modules[liveModule] = oldUrls; }
+                    else { _modules.Remove(liveModule); }
+                    throw;
+                }
             }
         }
         public static void Remove(ILiveModule liveModule)

@@ -6,7 +6,7 @@ namespace NicoHeehaw.Framework.Utility {
 	/// スレッドクラス
 	/// </summary>
 	public class ThreadPoolEx {
-		private ThreadStatus status;
+		private volatile ThreadStatus status;
 
 		public bool IsAborting {
 			get {
@@ -36,11 +36,13 @@ namespace NicoHeehaw.Framework.Utility {
 						action(this);
 					}
 					finally {
-						if (status == ThreadStatus.Aborting) {
-							status = ThreadStatus.Aborted;
-						}
-						else if (status == ThreadStatus.Run) {
-							status = ThreadStatus.None;
+						lock (this) {
+							if (status == ThreadStatus.Aborting) {
+								status = ThreadStatus.Aborted;
+							}
+							else if (status == ThreadStatus.Run) {
+								status = ThreadStatus.None;
+							}
 						}
 					}
 				});
@@ -53,9 +55,12 @@ namespace NicoHeehaw.Framework.Utility {
 			switch (status) {
 				case ThreadStatus.Aborting:
 				case ThreadStatus.Run:
-					// The status field is not volatile, so this thread or the worker may not see
-					// the other's change.
-					status = ThreadStatus.Aborting;
+					// The worker may have finished since status was read; then there is nothing to
+					// wait for.
+					lock (this) {
+						if (status != ThreadStatus.Run && status != ThreadStatus.Aborting) break;
+						status = ThreadStatus.Aborting;
+					}
 					// Spins until the worker's finally marks Aborted; an action that never checks
 					// IsAborting makes this wait forever.
 					while (status != ThreadStatus.Aborted)

@@ -32,10 +32,9 @@ namespace NicoHeehaw.Framework.Utility {
 		/// <param name="action"></param>
 		/// <param name="mSec"></param>
 		public TimerExeonce(Action action, int mSec) {
-			// The timer is created before _action is assigned; a mSec of 0 could fire Tick while
-			// _action is still null.
-			_timer = new Timer(Tick, null, mSec, mSec);
+			// _action is assigned before the timer exists, so even a mSec of 0 finds it set.
 			_action = action;
+			_timer = new Timer(Tick, null, mSec, mSec);
 			_runFlg = false;
 			_interval = mSec;
 		}
@@ -47,12 +46,14 @@ namespace NicoHeehaw.Framework.Utility {
 		/// 前回の呼出中であれば実行されない
 		/// </remarks>
 		private void Tick(object o) {
-			// The flag is not atomic, so two ticks on different threads can both pass this check
-			// and run the action at once.
-			if (_runFlg)
-				return;
-			try {
+			// The check and the set are one step under the lock, so two ticks on different
+			// threads cannot both run the action.
+			lock (this) {
+				if (_runFlg)
+					return;
 				_runFlg = true;
+			}
+			try {
 				_action.Invoke();
 			}
 			finally {
