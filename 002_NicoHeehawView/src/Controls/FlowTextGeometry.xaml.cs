@@ -31,6 +31,7 @@ namespace NicoHeehaw.View.Controls
 		protected override void OnInitialized(EventArgs e)
 		{
 			CreateText();
+			base.OnInitialized(e);
 		}
 
 		private void CreateText()

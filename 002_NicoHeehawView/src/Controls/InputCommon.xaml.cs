@@ -85,8 +85,11 @@ namespace NicoHeehaw.View.Controls
 		}
 		#endregion
 
+		// Set while the text shows Value, so that text is not written back over it.
+		bool _showingValue;
 		private void InputCommon_ValueChanged( object sender, RoutedPropertyChangedEventArgs<decimal> e )
 		{
+			_showingValue = true;
 			switch( Type )
 			{
 				case InputCommonType.秒:
@@ -103,6 +106,7 @@ namespace NicoHeehaw.View.Controls
 					txtValue.Text = Value.ToString();
 					break;
 			}
+			_showingValue = false;
 		}
 		private void InputCommon_TypeChanged( object sender, RoutedPropertyChangedEventArgs<InputCommonType> e )
 		{
@@ -129,12 +133,13 @@ namespace NicoHeehaw.View.Controls
 		}
 		/// <summary>
 		/// Text that is not an integer leaves Value unchanged. Writing Value raises ValueChanged,
-		/// which rewrites the text with the same integer.
+		/// which rewrites the text with the same integer. Text shown for a Value, such as 2 for
+		/// 2500 ms, leaves that Value as it is.
 		/// </summary>
 		private void txtValue_TextChanged( object sender, TextChangedEventArgs e )
 		{
 			int v = 0;
-			if( int.TryParse( txtValue.Text, out v ) )
+			if( !_showingValue && int.TryParse( txtValue.Text, out v ) )
 			{
 				switch( Type )
 				{

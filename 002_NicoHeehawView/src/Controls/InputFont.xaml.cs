@@ -138,14 +138,14 @@ namespace NicoHeehaw.View.Controls
 
 		/// <summary>
 		/// Bridges WPF and Windows Forms: the current settings are turned into a
-		/// System.Drawing.Font to seed the dialog, and the chosen font is copied back.
+		/// System.Drawing.Font to seed the dialog, and the chosen font is copied back. FontSize is
+		/// in WPF's device-independent units (1/96 inch) and the dialog's size in points (1/72 inch).
 		/// </summary>
 		private void btnChange_Click( object sender, RoutedEventArgs e )
 		{
 			using( var dlg = new FontDialog() )
+			using( var f = new System.Drawing.Font( FontFamilyName, FontSize * 72 / 96, FontBold ? FormFontStyle.Bold : FormFontStyle.Regular ) )
 			{
-				var f = new System.Drawing.Font( FontFamilyName, FontSize, FontBold ? FormFontStyle.Bold : FormFontStyle.Regular );
-
 				dlg.Font = f;
 				// Sizes chosen in the dialog are limited to 9 through 72 points.
 				dlg.MaxSize = 72;
@@ -164,9 +164,7 @@ namespace NicoHeehaw.View.Controls
 				if( dlg.ShowDialog() == DialogResult.OK )
 				{
 					FontFamilyName = dlg.Font.FontFamily.Name;
-					// The dialog's size is in points, while the sample assigns it straight to
-					// WPF's FontSize, which is in device-independent units.
-					FontSize = dlg.Font.Size;
+					FontSize = dlg.Font.SizeInPoints * 96 / 72;
 					FontBold = dlg.Font.Bold;
 				}
 			}

@@ -66,9 +66,9 @@ namespace NicoHeehaw.View.Niconico
                 //マウス位置取得
                 System.Drawing.Point p = System.Windows.Forms.Control.MousePosition;
                 System.Windows.Point p2 = new System.Windows.Point(p.X, p.Y);
-                // A pointer that has not moved since the last tick hides the frame. This early
-                // return also leaves IsShowOne set for a later tick.
-                if (p2 == oldMousePos) { frameShow(false); return; }
+                // A pointer that has not moved since the last tick hides the frame, unless
+                // IsShowOne or IsShowInfinity asks for it.
+                if (p2 == oldMousePos && !(IsShowOne || IsShowInfinity)) { frameShow(false); return; }
 
                 //ウィンドウサイズ取得
                 Point topLeft = new Point(View.Left, View.Top);

@@ -13,7 +13,8 @@ namespace NicoHeehaw.View.Niconico
 {
     /// <summary>
     /// Receives new posts from a live module, queues them and hands them to the current ResView at
-    /// a paced rate; TickTotal accumulates credit and each post shown spends 1.
+    /// a paced rate; TickTotal accumulates credit and each post shown spends 1. The timer thread and
+    /// the dispatcher change TickTotal under the queue's lock.
     /// </summary>
     public class NicoLiveModule : IModule
     {
@@ -79,6 +80,7 @@ namespace NicoHeehaw.View.Niconico
 
         public void Unload()
         {
+            SettingManager.SettingUpdate -= new System.EventHandler(SettingManager_SettingUpdate);
             live.Unload();
             if (ResView != null)
                 ResView.Unload();
@@ -152,7 +154,7 @@ namespace NicoHeehaw.View.Niconico
 
                 // One credit per batch, so the first post of a new batch can show without waiting
                 // for TickAdd to build up.
-                TickTotal += 1;
+                lock (ResQueue) { TickTotal += 1; }
             });
         }
 
@@ -170,7 +172,7 @@ namespace NicoHeehaw.View.Niconico
         {
             // With an empty queue no credit is added, so credit does not pile up while idle.
             if (ResQueue.Count == 0) return;
-            TickTotal += TickAdd;
+            lock (ResQueue) { TickTotal += TickAdd; }
 
             if (TickTotal < 1) return;
 
@@ -190,7 +192,7 @@ namespace NicoHeehaw.View.Niconico
                     var it = ResView.Run(item);
 
                     if (!it) break;
-                    TickTotal -= 1;
+                    lock (ResQueue) { TickTotal -= 1; }
                     ResQueue.Dequeue();
                 }
             });

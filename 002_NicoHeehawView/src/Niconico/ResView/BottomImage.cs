@@ -16,8 +16,8 @@ using System.Windows.Threading;
 namespace NicoHeehaw.View.Niconico.ResView
 {
     /// <summary>
-    /// Pulls image links out of posts. Files are fetched on the thread pool and their paths queued.
-    /// One queued image is shown per second, then animated in and out.
+    /// Pulls image links out of posts. Files are fetched on the thread pool and their paths queued
+    /// under the queue's lock. One queued image is shown per second, then animated in and out.
     /// </summary>
     public class BottomImage : IResView, IModule
     {
@@ -77,8 +77,8 @@ namespace NicoHeehaw.View.Niconico.ResView
                     {
                         var url = "h" + m.Value;
                         var path = ImageManager.Get(url);
-                        if (path.HasNone()) { return; }
-                        ImagePaths.Enqueue(path);
+                        if (path.HasNone()) { continue; }
+                        lock (ImagePaths.SyncRoot()) { ImagePaths.Enqueue(path); }
                     }
                     catch { }
                 }
@@ -101,7 +101,8 @@ namespace NicoHeehaw.View.Niconico.ResView
                 BitmapImage im = null;
                 try
                 {
-                    var path = ImagePaths.Dequeue();
+                    string path;
+                    lock (ImagePaths.SyncRoot()) { path = ImagePaths.Dequeue(); }
                     im = new BitmapImage(new Uri(path));
                 }
                 catch { return; }
