@@ -187,9 +187,12 @@ namespace NicoHeehaw.ViewModel.Main
                 return items;
             }
 
-            // Splits on both ASCII and full-width spaces; empty pieces from doubled spaces match
-            // every string.
-            var filters = filterText.Split(new[] { ' ', '　' });
+            // Splits on both ASCII and full-width spaces, dropping empty pieces, which would match
+            // every string; a filter of spaces alone keeps everything.
+            var filters = filterText.Split(new[] { ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
+            if (filters.Length == 0) {
+                return items;
+            }
             var isFilters = new Func<string, bool>(str => {
                 foreach (var filter in filters)
                 {

@@ -45,6 +45,7 @@ namespace NicoHeehaw.ViewModel.Main
                     var tmp = SettingManager.History.GetLivedoorYYBoardList()
                                                  .Select(x => { return new BbsThreadItem() {No=x.No, Text = x.Title, Url = x.Url}; });
 
+                    this.Title = "したらば＆YY";
                     this.ItemSource = tmp;
                 }
                 catch (Exception) {

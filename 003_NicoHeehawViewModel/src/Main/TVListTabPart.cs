@@ -5,7 +5,7 @@ using NicoHeehaw.Framework.Utility;
 namespace NicoHeehaw.ViewModel.Main
 {
     /// <summary>
-    /// Tab for the programme list; Select and Refresh have no effect.
+    /// Tab for the programme list; Select, UnSelect and Refresh have no effect.
     /// </summary>
     public class TVListTabPart : TabPart
     {
@@ -21,6 +21,10 @@ namespace NicoHeehaw.ViewModel.Main
         }
 
         public override void Select()
+        {
+        }
+
+        public override void UnSelect()
         {
         }
 
