@@ -74,8 +74,8 @@ namespace NicoHeehaw.View.Controls
 		private static void OnTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
 		{
 			var arg = new RoutedPropertyChangedEventArgs<String>((String)args.OldValue, (String)args.NewValue, TextChangedEvent);
-			var numeric = (InputTitleFmt)obj;
-			numeric.OnTextChanged(arg);
+			var src = (InputTitleFmt)obj;
+			src.OnTextChanged(arg);
 		}
 
 		public static readonly RoutedEvent TextChangedEvent = EventManager.RegisterRoutedEvent("TextChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<String>), typeof(InputTitleFmt));

@@ -88,8 +88,8 @@ namespace NicoHeehaw.View.Controls
 		private static void OnNoChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
 		{
 			var arg = new RoutedPropertyChangedEventArgs<String>((String)args.OldValue, (String)args.NewValue, NoChangedEvent);
-			var numeric = (ResListItem)obj;
-			numeric.OnNoChanged(arg);
+			var src = (ResListItem)obj;
+			src.OnNoChanged(arg);
 		}
 
 		public static readonly RoutedEvent NoChangedEvent = EventManager.RegisterRoutedEvent("NoChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<String>), typeof(ResListItem));
@@ -121,8 +121,8 @@ namespace NicoHeehaw.View.Controls
 		private static void OnTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
 		{
 			var arg = new RoutedPropertyChangedEventArgs<String>((String)args.OldValue, (String)args.NewValue, TextChangedEvent);
-			var numeric = (ResListItem)obj;
-			numeric.OnTextChanged(arg);
+			var src = (ResListItem)obj;
+			src.OnTextChanged(arg);
 		}
 
 		public static readonly RoutedEvent TextChangedEvent = EventManager.RegisterRoutedEvent("TextChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<String>), typeof(ResListItem));

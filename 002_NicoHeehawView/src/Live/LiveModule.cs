@@ -224,19 +224,19 @@ namespace NicoHeehaw.View.Live
         #endregion
 
         #region 類似スレに移動 - ruiji()
-        int roujiCnt = 0;
-        bool roujiFlg = false;
-        string roujiUrl;
-        string roujiTitle;
+        int ruijiCnt = 0;
+        bool ruijiFlg = false;
+        string ruijiUrl;
+        string ruijiTitle;
         private void ruiji(int cnt)
         {
             //1回目の処理
             if (cnt == 1)
             {
-                roujiCnt = 0;
-                roujiFlg = false;
-                roujiUrl = Url;
-                roujiTitle = Title;
+                ruijiCnt = 0;
+                ruijiFlg = false;
+                ruijiUrl = Url;
+                ruijiTitle = Title;
                 OnMessage("次スレ移動開始");
             }
 
@@ -250,21 +250,21 @@ namespace NicoHeehaw.View.Live
             //スレを探しに行ってみる
             var count = 0;
             var cfd = new LiveThreadChangeDT();
-            var urls = cfd.Start(roujiUrl, roujiTitle);
+            var urls = cfd.Start(ruijiUrl, ruijiTitle);
             count = urls.Count;
             LiveManager.Add(this, urls);
 
             //スレが見つかった場合は5回試行後にリフレッシュ
             if (count != 0)
             {
-                roujiCnt++;
-                if (!roujiFlg)
+                ruijiCnt++;
+                if (!ruijiFlg)
                 {
                     OnMessage("次スレに移動しました");
-                    roujiFlg = true;
+                    ruijiFlg = true;
                 }
                 
-                if (roujiCnt == 5)
+                if (ruijiCnt == 5)
                 {
                     SetStatus(LiveStatusType.リフレッシュ);
                     return;
@@ -272,7 +272,7 @@ namespace NicoHeehaw.View.Live
             }
             else
             {
-                roujiCnt = 0;
+                ruijiCnt = 0;
             }
         }
         #endregion

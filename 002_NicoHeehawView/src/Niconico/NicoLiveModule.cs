@@ -118,12 +118,12 @@ namespace NicoHeehaw.View.Niconico
                 if (0 < threadInfos.Count)
                 {
                     LiveThreadItem main = threadInfos[0];
-                    Color S1 = (Color)(System.Windows.Media.ColorConverter.ConvertFromString("#7100FF00"));
-                    Color E1 = Colors.Red;
+                    Color from = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#7100FF00");
+                    Color to = Colors.Red;
                     // Fill percentage rounded down to a multiple of 10, e.g. 537 of 1000 gives 53,
                     // then 50, so the colour changes in steps.
-                    var g = (int)((double)main.CurrentNo / (double)main.ThreadMax * 100) / 10 * 10;
-                    View.lblTitle.Background = new SolidColorBrush(Extensions.PersentColor(S1, E1, g));
+                    var percent = (int)((double)main.CurrentNo / main.ThreadMax * 100) / 10 * 10;
+                    View.lblTitle.Background = new SolidColorBrush(Extensions.PersentColor(from, to, percent));
                 }
 
                 //とりあえずここで謎の計算

@@ -15,7 +15,7 @@ namespace NicoHeehaw.View.Live.SubModule
     {
         //勢い順
 
-        public List<string> Start(string url,String a)
+        public List<string> Start(string url,String title)
         {
             var boardUrl = BbsManager.ThreadToBoardUrl(url);
 
@@ -28,12 +28,12 @@ namespace NicoHeehaw.View.Live.SubModule
 
             // An empty list means no candidate survived the filter, so callers get no URL rather
             // than null.
-            var food = list.FirstOrDefault();
-            if (food == null)
+            var item = list.FirstOrDefault();
+            if (item == null)
             {
                 return new List<string>();
             }
-            return new List<string>() { food.Url };
+            return new List<string>() { item.Url };
         }
     }
 }
