@@ -298,8 +298,7 @@ namespace NicoHeehaw.Framework
 			// Random is not thread-safe, so this should only be called from one thread at a time.
 			r.NextBytes(bytes);
 			// Alpha is always fully opaque; only RGB is random.
-			var color = System.Windows.Media.Color.FromRgb(bytes[0], bytes[1], bytes[2]);
-			return color;
+			return System.Windows.Media.Color.FromRgb(bytes[0], bytes[1], bytes[2]);
 		}
 		private static Random r = new Random();
 		#endregion

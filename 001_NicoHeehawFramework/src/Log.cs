@@ -14,7 +14,7 @@ namespace NicoHeehaw.Framework {
 		}
 		
 		public static void Debug(Exception ex) {
-			var exTmp = ex as Exception;
+			var exTmp = ex;
 			// Walks the InnerException chain, outermost first; lay counts the depth.
 			for (int lay = 0; exTmp != null; lay++) {
 				var msg = "【メッセージ】\n{0}\n【スタック】\n{1}\n";

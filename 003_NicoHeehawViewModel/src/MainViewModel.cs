@@ -256,8 +256,7 @@ namespace NicoHeehaw.ViewModel
 						showNiconico(url, title);
 						// The board tab is looked up by this derived URL, not by the entered
 						// address.
-						var u = BbsManager.ThreadToBoardUrl(url);
-						showThread(u);
+						showThread(BbsManager.ThreadToBoardUrl(url));
 						break;
 					case Bbs.BbsModeType.Board:
 						showThread(url);
@@ -371,9 +370,7 @@ namespace NicoHeehaw.ViewModel
 			// with three hints gives 1, shown as "(2/3)".
 			var num = r.Next() % list.Count;
 
-			var result = "ヒント({0}/{1})：{2}".Fmt(num + 1, list.Count, list[num]);
-
-			return result;
+			return "ヒント({0}/{1})：{2}".Fmt(num + 1, list.Count, list[num]);
 		}
 
 		#endregion

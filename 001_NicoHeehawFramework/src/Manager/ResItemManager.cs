@@ -65,8 +65,7 @@ namespace NicoHeehaw.Framework.Manager {
 			lock(_lockObj) {
 				var item = _resItems.FirstOrDefault(x => x.Url == url);
 				if(item != null) {
-					var ret = item.Items.FirstOrDefault(x => x.No == no);
-					return ret;
+					return item.Items.FirstOrDefault(x => x.No == no);
 				}
 			}
 			return null;
@@ -76,8 +75,7 @@ namespace NicoHeehaw.Framework.Manager {
 			lock(_lockObj) {
 				var item = _resItems.FirstOrDefault(x => x.Url == url);
 				if(item != null) {
-					var ret = item.Items.Where(x => nos.Contains(x.No)).ToList();
-					return ret;
+					return item.Items.Where(x => nos.Contains(x.No)).ToList();
 				}
 			}
 			return new List<BbsResItem>();

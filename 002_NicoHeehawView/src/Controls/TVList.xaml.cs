@@ -42,7 +42,6 @@ namespace NicoHeehaw.View.Controls
         /// </summary>
         public void OnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var mo = (TVList)d;
             if (e.Property.Name == "ItemSource")
             {
                 Refresh();

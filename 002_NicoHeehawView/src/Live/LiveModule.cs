@@ -217,8 +217,7 @@ namespace NicoHeehaw.View.Live
         #region リフレッシュ - refresh()
         public void refresh(int cnt)
         {
-            var lcd = new LiveThreadChangeDT();
-            var urls = lcd.Start(Url, Title);
+            var urls = new LiveThreadChangeDT().Start(Url, Title);
             LiveManager.Add(this, urls);
         }
         #endregion
@@ -248,10 +247,8 @@ namespace NicoHeehaw.View.Live
             }
 
             //スレを探しに行ってみる
-            var count = 0;
-            var cfd = new LiveThreadChangeDT();
-            var urls = cfd.Start(ruijiUrl, ruijiTitle);
-            count = urls.Count;
+            var urls = new LiveThreadChangeDT().Start(ruijiUrl, ruijiTitle);
+            var count = urls.Count;
             LiveManager.Add(this, urls);
 
             //スレが見つかった場合は5回試行後にリフレッシュ
@@ -281,8 +278,7 @@ namespace NicoHeehaw.View.Live
         private void ikioi(int cnt)
         {
             //勢いのあるスレを探しに行ってみる
-            var li = new LiveThreadChangeIkioi();
-            var urls = li.Start(Url, Title);
+            var urls = new LiveThreadChangeIkioi().Start(Url, Title);
             LiveManager.Add(this, urls);
         }
         #endregion

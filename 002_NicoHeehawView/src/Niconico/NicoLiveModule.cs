@@ -135,7 +135,7 @@ namespace NicoHeehaw.View.Niconico
                     // Rate per 100 ms tick that empties the current queue across the window; e.g.
                     // 60 queued over 12000 gives 60/120 = 0.5 per tick. Integer division happens
                     // in sec / 100.
-                    TickAdd = (double)ResQueue.Count / (double)(sec / 100);
+                    TickAdd = (double)ResQueue.Count / (sec / 100);
                 }
             });
         }
@@ -144,8 +144,7 @@ namespace NicoHeehaw.View.Niconico
         {
             // Skips empty batches and batches starting at post 1, so a thread's first load is not
             // replayed as live comments.
-            var isOne = 0 == items.Count || items[0].No == 1;
-            if (isOne) return;
+            if (0 == items.Count || items[0].No == 1) return;
 
             View.DispatchASync(() =>
             {
@@ -189,14 +188,11 @@ namespace NicoHeehaw.View.Niconico
                     if (item == null) return;
                     // A false result leaves the post at the head of the queue and keeps its
                     // credit, so it is tried again on a later tick.
-                    var it = ResView.Run(item);
-
-                    if (!it) break;
+                    if (!ResView.Run(item)) break;
                     lock (ResQueue) { TickTotal -= 1; }
                     ResQueue.Dequeue();
                 }
             });
-            return;
         }
 
         private void Niconico_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -42,11 +42,11 @@ namespace NicoHeehaw.ViewModel.Main
                     this.Selected = true;
                     this.ItemSource = null;
 
-                    var tmp = SettingManager.History.GetLivedoorYYBoardList()
+                    var items = SettingManager.History.GetLivedoorYYBoardList()
                                                  .Select(x => { return new BbsThreadItem() {No=x.No, Text = x.Title, Url = x.Url}; });
 
                     this.Title = "したらば＆YY";
-                    this.ItemSource = tmp;
+                    this.ItemSource = items;
                 }
                 catch (Exception) {
                     this.Title = "したらば＆YY(エラー)";

@@ -184,8 +184,7 @@ namespace NicoHeehaw.ViewModel.Main
 		/// </summary>
 		protected List<T> DefaultSort<T>(List<T> items) where T : IBbsItem
 		{
-			var result = items.OrderBy(x => SettingManager.History.Contains(x.Url) ? 0 : 1).ToList();
-			return result;
+			return items.OrderBy(x => SettingManager.History.Contains(x.Url) ? 0 : 1).ToList();
 		}
 	}
 }

@@ -16,8 +16,6 @@ namespace NicoHeehaw.View.Live.SubModule
 
         public static int LD(string s, string t)
         {
-            int[,] d = null;
-
             int n = s.Length;
             int m = t.Length;
             
@@ -26,7 +24,7 @@ namespace NicoHeehaw.View.Live.SubModule
             if (n == 0) return m;
             if (m == 0) return n;
 
-            d = new int[n + 1, m + 1];
+            var d = new int[n + 1, m + 1];
             // First column and row hold the cost of deleting or inserting every character up to
             // that point.
             for (int i = 0; i <= n; d[i, 0] = i++) ;

@@ -42,8 +42,7 @@ namespace NicoHeehaw.View.Live.SubModule
 			// Threads must also pass the title comparison, in addition to the distance tag checked
 			// below.
 			list = list.Where(x => {
-				var compare = new TitleCompare(title);
-				return compare.Compare(x.Text);
+				return new TitleCompare(title).Compare(x.Text);
 			}).ToList();
 
 			//DT
