@@ -242,8 +242,8 @@ namespace NicoHeehaw.ViewModel
 
 		/// <summary>
 		/// An address BbsManager.Create returns null for gets the same unsupported dialog as one of
-		/// an unhandled mode. A video address opens the video window and also the board tab. The
-		/// title reaches only the video window.
+		/// an unhandled mode. A thread address opens the live window and also the board tab. The
+		/// title reaches only the live window.
 		/// </summary>
 		public void UrlOpen(string url, string title)
 		{

@@ -11,7 +11,7 @@ using NicoHeehaw.ViewModel.IView;
 namespace NicoHeehaw.ViewModel
 {
 	/// <summary>
-	/// Video window state: geometry, titles, the posting bar (the Kakikomi fields) and four
+	/// Live window state: geometry, titles, the posting bar (the Kakikomi fields) and four
 	/// view-mode flags, plus the events the view forwards.
 	/// </summary>
 	public class NiconicoViewModel : NicoHeehaw.Framework.ViewModel

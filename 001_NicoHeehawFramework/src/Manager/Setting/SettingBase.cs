@@ -133,7 +133,7 @@ namespace NicoHeehaw.Framework.Manager.Setting
 
         #endregion
 
-        #region facade実況スレ処理
+        #region 実況スレ処理
         /// <remarks>
         /// <![CDATA[
         ///   0000.0060
